@@ -12,10 +12,10 @@ namespace CopySecurityDB
             string startupPath = Application.StartupPath.ToString();
             try
             {
-                RegistryKey HI = Registry.LocalMachine.OpenSubKey(@"Software\Firebird Project\Firebird Server\Instances");
-                if (HI != null)
+                RegistryKey instancesKey = Registry.LocalMachine.OpenSubKey(@"Software\Firebird Project\Firebird Server\Instances");
+                if (instancesKey != null)
                 {
-                    var _defaultInstance = HI.GetValue("DefaultInstance");
+                    var _defaultInstance = instancesKey.GetValue("DefaultInstance");
                     var _tempPathRoot = Path.GetTempPath().Substring(0, 3) + "Windows\\Temp";
                     var _Newpath = Path.Combine(_tempPathRoot, "security2.fdb");
                     var _Oldpath = Path.Combine(_defaultInstance.ToString(), "security2.fdb");
@@ -34,7 +34,7 @@ namespace CopySecurityDB
 
     public class clsLogToFile
     {
-        private const long m_clngFiveMB = 1048576L;
+        private const long m_clngOneMB = 1048576L;
 
         public static void WriteFile(string strData, clsLogToFile.LOGTYPE intLogType, bool blnLogTime, string strStartUp_Path)
         {
