@@ -9,7 +9,7 @@ namespace CopySecurityDB
     {
         private static void Main(string[] args)
         {
-            string startupPath = Application.StartupPath.ToString();
+            string startupPath = Application.StartupPath;
             try
             {
                 RegistryKey instancesKey = Registry.LocalMachine.OpenSubKey(@"Software\Firebird Project\Firebird Server\Instances");
@@ -36,7 +36,7 @@ namespace CopySecurityDB
     {
         private const long m_clngOneMB = 1048576L;
 
-        public static void WriteFile(string strData, clsLogToFile.LOGTYPE intLogType, bool blnLogTime, string strStartUp_Path)
+        public static void WriteFile(string strData, LOGTYPE intLogType, bool blnLogTime, string strStartUp_Path)
         {
             System.Globalization.CultureInfo cultureInfo = null;
             System.Globalization.DateTimeFormatInfo dateTimeFormatInfo = null;
@@ -54,19 +54,19 @@ namespace CopySecurityDB
                 cultureInfo.DateTimeFormat = dateTimeFormatInfo;
                 string path = strStartUp_Path;
                 new System.IO.FileInfo(path);
-                if (intLogType == clsLogToFile.LOGTYPE.bcLogInfo)
+                if (intLogType == LOGTYPE.bcLogInfo)
                 {
                     strData = "INF::" + strData;
                 }
                 else
                 {
-                    if (intLogType == clsLogToFile.LOGTYPE.bcLogWarning)
+                    if (intLogType == LOGTYPE.bcLogWarning)
                     {
                         strData = "WAR::" + strData;
                     }
                     else
                     {
-                        if (intLogType == clsLogToFile.LOGTYPE.bcLogError)
+                        if (intLogType == LOGTYPE.bcLogError)
                         {
                             strData = "ERR::" + strData;
                         }
